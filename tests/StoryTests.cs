@@ -23,6 +23,20 @@ public class StoryTests
         }
     }
 
+    // x at what the player stands by, then the first page typed.
+    static void Look(Room room)
+    {
+        room.Play(0.1f, "x");
+        room.Play(1.5f);
+    }
+
+    // z, then the next page typed.
+    static void TurnPage(Room room)
+    {
+        room.Play(0.1f, "z");
+        room.Play(1.5f);
+    }
+
     static float PlayerX(Room room) => room.Player.transform.position.x;
 
     [Fact]
@@ -128,21 +142,18 @@ public class StoryTests
         Talk(room);
         Assert.False(MoveMent.freezing);
         room.GC.NowSpeaking = 2;
-        room.Play(0.1f, "x");
-        room.Play(1.5f);
+        Look(room);
         Assert.Equal(room.Shelf.Content_2[0], room.TextBar.text);
         Talk(room);
         room.Play(0.5f, "right");
         Assert.Equal(1f, shelf.color.a);
     }
 
-    // Walks to the desk, talks and stops at the lamp question.
+    // Talks at the desk up to the lamp question.
     static void AskAboutTheLamp(Room room)
     {
-        room.Play(0.1f, "x");
-        room.Play(1.5f);
-        room.Play(0.1f, "z");
-        room.Play(1.5f);
+        Look(room);
+        TurnPage(room);
         Assert.True(room.BranchTextBar.gameObject.activeSelf);
     }
 
@@ -181,8 +192,7 @@ public class StoryTests
         Assert.Equal(2, room.GC.NowSpeaking);
         Assert.False(room.Lamplight.activeSelf);
         Assert.False(MoveMent.freezing);
-        room.Play(0.1f, "x");
-        room.Play(1.5f);
+        Look(room);
         Assert.Equal(room.Study.Content_2[0], room.TextBar.text);
     }
 
@@ -191,8 +201,7 @@ public class StoryTests
     {
         var room = Freed();
         room.Play(2.5f, "right");
-        room.Play(0.1f, "x");
-        room.Play(1.5f);
+        Look(room);
         Assert.Equal(room.Toilet.Content_1[0], room.TextBar.text);
         Talk(room);
         Assert.True(room.playerSprite.activeSelf);
@@ -207,8 +216,7 @@ public class StoryTests
         Assert.True(room.playerSprite.activeSelf);
         Assert.True(room.GC.IfToilerOver);
         Assert.False(MoveMent.freezing);
-        room.Play(0.1f, "x");
-        room.Play(1.5f);
+        Look(room);
         Assert.Equal(room.Toilet.Content_2[0], room.TextBar.text);
     }
 
@@ -217,20 +225,16 @@ public class StoryTests
     {
         var room = Freed();
         room.Play(3.5f, "right");
-        room.Play(0.1f, "x");
-        room.Play(1.5f);
-        room.Play(0.1f, "z");
-        room.Play(1.5f);
+        Look(room);
+        TurnPage(room);
         Assert.Equal(room.Bed.Content_1[1], room.TextBar.text);
         Assert.False(room.BranchTextBar.gameObject.activeSelf);
         Assert.True(room.Button.activeSelf);
         room.Play(0.1f, "z");
 
         room.GC.IfToilerOver = true;
-        room.Play(0.1f, "x");
-        room.Play(1.5f);
-        room.Play(0.1f, "z");
-        room.Play(1.5f);
+        Look(room);
+        TurnPage(room);
         Assert.Equal(room.Bed.Content_4[1], room.TextBar.text);
         Assert.True(room.BranchTextBar.gameObject.activeSelf);
         try
