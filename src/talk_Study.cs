@@ -193,8 +193,9 @@ public class talk_Study : MonoBehaviour
                 // limit of 1, so the fade-in never reports done.
                 ClipController.fade_BGM(3, 0.02f, 100);
                 StopTalkingNow();
-                // StopTalkingNow unfreezes the player, so the one-second gap before branchBegin
-                // lets the player move.
+                // StopTalkingNow unfreezes, so freezing is set again to keep a new talk from
+                // starting in the one-second gap before branchBegin.
+                MoveMent.freezing = true;
                 BranchTextBar.gameObject.SetActive(false);
 
 

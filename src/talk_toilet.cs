@@ -68,7 +68,8 @@ public class talk_toilet : MonoBehaviour
     {
         if (talking == false && (Input.GetKey("x")))
         {
-            if (Player.GetComponent<Rigidbody2D>().velocity.magnitude <= 1)
+            // Requiring freezing false stops a held key starting another visit during one.
+            if (Player.GetComponent<Rigidbody2D>().velocity.magnitude <= 1 && MoveMent.freezing == false)
             {
                 // Reads the global progress directly, unlike the NowSpeaking copy taken at Start.
                 if (GC.GetComponent<GameController>().NowSpeaking == 2)

@@ -215,6 +215,7 @@ public class StoryTests
         room.Play(0.4f);
         Assert.True(room.playerSprite.activeSelf);
         Assert.True(room.GC.IfToilerOver);
+        Assert.Equal(1, room.turningSE.timesPlayed);
         Assert.False(MoveMent.freezing);
         Look(room);
         Assert.Equal(room.Toilet.Content_2[0], room.TextBar.text);
