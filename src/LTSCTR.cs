@@ -29,13 +29,13 @@ public class LTSCTR : MonoBehaviour {
     /// <summary>
     /// Called by Invoke from door so the first fade starts one second after the door sound.
     /// </summary>
-    void FisrtFade()
+    void FirstFade()
     {
         Fading();
     }
     public void door()
     {
-        Invoke("FisrtFade", 1);
+        Invoke("FirstFade", 1);
         doorturn.Play();
     }
     /// <summary>
