@@ -15,7 +15,7 @@ public class ButtonMove : MonoBehaviour
         if (Time.time > nextMove)
         {
             Move();
-            shooting();
+            ScheduleNextMove();
         }
     }
     void Move()
@@ -31,7 +31,7 @@ public class ButtonMove : MonoBehaviour
                 upOrdown = true;
             }
         }
-    void shooting()
+    void ScheduleNextMove()
     {
         // Schedules the next bob; a frequency of 0 makes it move every frame.
         nextMove = Time.time + frequency;
