@@ -4,7 +4,7 @@ public class ClipController : MonoBehaviour {
     public static AudioSource BGMplayer;
     private static float maxSound;
     public AudioClip[] sets;
-    static private float[] statistics = new float[2];
+    static private float[] fadeRequest = new float[2];
     static private bool startFade = false;
     private bool NewFade;
 
@@ -16,8 +16,8 @@ public class ClipController : MonoBehaviour {
     public static void fade_BGM(int targetBGM_NO, float fade_time,float maximum_volume)
     {
         maxSound =maximum_volume;
-        statistics[0] = targetBGM_NO;
-        statistics[1] = fade_time;
+        fadeRequest[0] = targetBGM_NO;
+        fadeRequest[1] = fade_time;
         startFade = true;
     }
     // Use this for initialization
@@ -29,14 +29,14 @@ public class ClipController : MonoBehaviour {
 	void Update () {
         if (startFade)
         {
-            BGMplayer.volume -= statistics[1];
+            BGMplayer.volume -= fadeRequest[1];
             // Exact equality is reached because AudioSource clamps volume at 0, so the subtraction
             // cannot go below it.
             if (BGMplayer.volume == 0)
             {
                 // Switches clip only at silence, then NewFade raises the volume by the same step
                 // until it reaches maxSound.
-                BGMplayer.clip = sets[(int)statistics[0]];
+                BGMplayer.clip = sets[(int)fadeRequest[0]];
                 BGMplayer.Play();
                 startFade = false;
                 NewFade = true;
@@ -44,7 +44,7 @@ public class ClipController : MonoBehaviour {
         }else if (NewFade)
         {
             
-            BGMplayer.volume += statistics[1];
+            BGMplayer.volume += fadeRequest[1];
             // AudioSource volume tops out at 1, so a maximum above 1 (such as 70 or 100) never
             // ends this branch and it keeps adding forever.
             if (BGMplayer.volume >= maxSound) 
