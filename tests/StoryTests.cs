@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Each test plays the example's room through the stand-in engine's loop, one job a test.
+// Each test plays one part of the story in the example's room, through the stand-in engine's loop.
 public class StoryTests
 {
     // Plays the opening monologue through, leaving the player free at the start.
